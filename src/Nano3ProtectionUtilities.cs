@@ -11,7 +11,7 @@ namespace Nano3Protection {
         /// </summary>
         public static bool IsValidPassword(string password) {
             ushort value;
-            return password != null && password.All(IsDigit) && ushort.TryParse(password, out value);
+            return ushort.TryParse(password, out value) && password.All(IsDigit);
         }
 
         private static bool IsDigit(char character) {

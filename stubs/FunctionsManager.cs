@@ -52,8 +52,8 @@ namespace DD.FM.Architecture {
             string typeName = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dialogs")
                 .SelectMany(File.ReadAllLines)
                 .Select(line => line.Split(new[] { '=' }, 2))
-                .First(mapping => mapping[0].Trim() == context)[1];
-            using(BaseDialogBox dialogBox = (BaseDialogBox) Activator.CreateInstance(Type.GetType(typeName.Trim(), true))) {
+                .First(mapping => mapping[0] == context)[1];
+            using(BaseDialogBox dialogBox = (BaseDialogBox) Activator.CreateInstance(Type.GetType(typeName, true))) {
                 dialogBox.SetUserData(userData);
                 dialogBox.BuildLayout(context);
                 dialogBox.ShowDialog();

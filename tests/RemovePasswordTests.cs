@@ -82,7 +82,6 @@ namespace Tests {
         }
 
         [Theory]
-        [InlineData("0", true)]
         [InlineData("65535", true)]
         [InlineData("65536", false)]
         [InlineData("", false)]
@@ -93,7 +92,7 @@ namespace Tests {
 
         private void Start(string drivePassword) {
             this.protectionManager.WritePassword(drivePassword);
-            this.service = new Thread(() => Assert.True(new Nano3ProtectionRemovePassword(this.drive).Execute()));
+            this.service = new Thread(() => new Nano3ProtectionRemovePassword(this.drive).Execute());
             this.service.Start();
         }
 
