@@ -113,7 +113,7 @@ namespace Nano3Protection {
                                 CommonMessageBox.ShowModal(new MsgConf(MsgIco.allInformational, MsgStyle.appModal, MsgBt.btOK, Properties.Resources.TITLE_DIALOG_BOX), new List<string> {
                                         Properties.Resources.PROTECTION_PASSWORD_DELETION_FAILED
                                     }, this.kernel);
-
+                                closeDialog = true;
                             }
 
                         }

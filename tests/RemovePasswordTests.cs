@@ -71,13 +71,11 @@ namespace Tests {
         }
 
         [Fact]
-        public void ARefusedWriteIsReportedAndTheDialogOfferedAgain() {
+        public void ARefusedWriteIsReportedAndEnds() {
             this.Start("1234");
             this.drive.Offline = true;
             this.Submit("1234");
             this.CloseMessage(Resources.PROTECTION_PASSWORD_DELETION_FAILED);
-            Assert.Equal(string.Empty, this.DialogText("label1"));
-            this.Answer(dialogBox => dialogBox.Close());
             this.AssertEnded(1234);
         }
 
