@@ -22,7 +22,7 @@ namespace Nano3Protection {
         private Nano3ProtectionUtilities.NumericTextBox passwordTextBox;
         private Label changePasswordExplanationTextBox;
         private Label textBox1;
-        private Label label1;
+        private Label errorLabel;
         private Label label4;
         private int error;
 
@@ -51,7 +51,7 @@ namespace Nano3Protection {
             this.label4 = new Label();
             this.changePasswordExplanationTextBox = new Label();
             this.textBox1 = new Label();
-            this.label1 = new Label();
+            this.errorLabel = new Label();
             base.SuspendLayout();
             manager.ApplyResources(this.passwordTextBox, "passwordTextBox");
             this.passwordTextBox.Name = "passwordTextBox";
@@ -63,12 +63,12 @@ namespace Nano3Protection {
             this.changePasswordExplanationTextBox.Name = "changePasswordExplanationTextBox";
             manager.ApplyResources(this.textBox1, "textBox1");
             this.textBox1.Name = "textBox1";
-            this.label1.BackColor = System.Drawing.SystemColors.Control;
-            manager.ApplyResources(this.label1, "label1");
-            this.label1.ForeColor = System.Drawing.Color.FromArgb(0xc0, 0, 0);
-            this.label1.Name = "label1";
+            this.errorLabel.BackColor = System.Drawing.SystemColors.Control;
+            manager.ApplyResources(this.errorLabel, "errorLabel");
+            this.errorLabel.ForeColor = System.Drawing.Color.FromArgb(0xc0, 0, 0);
+            this.errorLabel.Name = "errorLabel";
             manager.ApplyResources(this, "$this");
-            base.Controls.Add(this.label1);
+            base.Controls.Add(this.errorLabel);
             base.Controls.Add(this.textBox1);
             base.Controls.Add(this.changePasswordExplanationTextBox);
             base.Controls.Add(this.label4);
@@ -87,7 +87,7 @@ namespace Nano3Protection {
             base.Controls.SetChildIndex(this.label4, 0);
             base.Controls.SetChildIndex(this.changePasswordExplanationTextBox, 0);
             base.Controls.SetChildIndex(this.textBox1, 0);
-            base.Controls.SetChildIndex(this.label1, 0);
+            base.Controls.SetChildIndex(this.errorLabel, 0);
             base.ResumeLayout(false);
             base.PerformLayout();
             base.CommandBar.DialogBoxStyle = GUILibraryInterfaces.DialogBox.DialogBoxStyle.DefaultStyle;
@@ -110,16 +110,16 @@ namespace Nano3Protection {
             this.CleanDialogBox();
 
             if((error & PREVIOUS_PASSWORD_INCORRECT) == PREVIOUS_PASSWORD_INCORRECT) {
-                label1.Text = Properties.Resources.tapedPswDiffError;
+                errorLabel.Text = Properties.Resources.tapedPswDiffError;
             }
             else if((error & PREVIOUS_PASSWORD_FORMAT_INCORRECT) == PREVIOUS_PASSWORD_FORMAT_INCORRECT) {
-                label1.Text = Properties.Resources.pswValueNotValidError;
+                errorLabel.Text = Properties.Resources.pswValueNotValidError;
             }
         }
 
         private void CleanDialogBox() {
             this.passwordTextBox.Text = string.Empty;
-            this.label1.Text = string.Empty;
+            this.errorLabel.Text = string.Empty;
         }
 
         /// <summary>

@@ -42,11 +42,11 @@ namespace Tests {
         public void AWrongOrMalformedPasswordReopensTheDialogWithItsError() {
             this.Start("1234");
             this.TypeAndPressReturn("43a21");
-            Assert.Equal(Resources.tapedPswDiffError, this.DialogText("label1"));
+            Assert.Equal(Resources.tapedPswDiffError, this.DialogText("errorLabel"));
             Assert.Equal(string.Empty, this.DialogText("passwordTextBox"));
             Assert.Equal(1234, this.protectionManager.ReadPassword());
             this.Submit("70000");
-            Assert.Equal(Resources.pswValueNotValidError, this.DialogText("label1"));
+            Assert.Equal(Resources.pswValueNotValidError, this.DialogText("errorLabel"));
             this.Submit("1234");
             this.CloseMessage(Resources.PROTECTION_PASSWORD_DELETION_SUCCESSFULL);
             this.AssertEnded(0);
