@@ -76,7 +76,7 @@ namespace Nano3Protection {
                     errorMask = 0;
 
                     // Save current password
-                    currentPassword = (string) ((object[]) closeRemoveDialogParam.Param)[0];
+                    currentPassword = (string) closeRemoveDialogParam.Param[0];
 
                     // Check the entered password format.
                     bool validPassword = Nano3ProtectionUtilities.IsValidPassword(currentPassword);
@@ -138,7 +138,7 @@ namespace Nano3Protection {
                 // Joining before the next pass keeps only one dialog thread alive, and errorMask
                 // is read by the next ShowDialogBox after it is set.
                 showDialogTask.Join();  // Wait for the dialog box task to finished.
-            } while(!(closeDialog));
+            } while(!closeDialog);
 
             // Unfreeze parameter synchronisation.
             this.nano3ProtectionManager.RestoreParameterSynchro();
